@@ -378,6 +378,90 @@ namespace SchemaRegister
                 fieldInfo = null;
             }
         }
+
+        /// <summary>
+        /// For a given featureclass Initialize a datatable object with all the field properties of
+        /// the featureclass, its geometry column left out, as ShapeUtils does for a shapefile.
+        /// </summary>
+        /// <param name="classID"></param>
+        /// <param name="featureName"></param>
+        /// <returns></returns>
+        public DataTable FeatureProperties(int classID, string featureName)
+        {
+            _lastErrorMsg = string.Empty;
+            dbUtils objdb = new dbUtils();
+            bMapUtils objmap = new bMapUtils();
+            try
+            {
+                DataTable theReturn = objdb.BuildFeatureDetail(featureName);
+                string geomColumn = getFeatureGeomColumn(featureName);
+                ArrayList fieldDomains = getAllFeatureDomains(classID);
+                ArrayList domains = getAllDomains();
+                ArrayList rangeDomains = getAllRangeDomains();
+                foreach (string field in getTableInformation(featureName))
+                {
+                    // Each entry is "name;type;length".
+                    string[] fieldInfo = field.Split(';');
+                    if (string.Equals(fieldInfo[0], geomColumn, StringComparison.OrdinalIgnoreCase))
+                    {
+                        continue;
+                    }
+                    string fieldDefDomain = "";
+                    string fieldDomType = "-1";
+                    string fieldDomMin = "";
+                    string fieldDomMax = "";
+                    foreach (string fieldDomain in fieldDomains)
+                    {
+                        string[] aux = fieldDomain.Split(';');
+                        if (string.Equals(aux[0], fieldInfo[0], StringComparison.OrdinalIgnoreCase))
+                        {
+                            fieldDefDomain = aux[1];
+                        }
+                    }
+                    foreach (string domain in domains)
+                    {
+                        string[] aux = domain.Split(';');
+                        if (aux[1] == fieldDefDomain)
+                        {
+                            fieldDomType = aux[2];
+                            foreach (string rangeDomain in rangeDomains)
+                            {
+                                string[] range = rangeDomain.Split(';');
+                                if (range[0] == aux[0])
+                                {
+                                    fieldDomMin = range[1];
+                                    fieldDomMax = range[2];
+                                }
+                            }
+                        }
+                    }
+                    // A coded-value domain (type 2) is picked from a combo box; otherwise the
+                    // editor control follows the field type.
+                    string fieldComponent = "textBox";
+                    if (fieldInfo[1] == "boolean") { fieldComponent = "toggleButton"; }
+                    if (fieldInfo[1] == "datetime") { fieldComponent = "dateTime"; }
+                    if (fieldDomType == "2") { fieldComponent = "comboBox"; }
+
+                    DataRow newRow = theReturn.NewRow();
+                    newRow["ClassID"] = classID.ToString();
+                    newRow["FieldName"] = fieldInfo[0];
+                    newRow["FieldType"] = objmap.getBentleyMapType(fieldInfo[1]);
+                    newRow["FieldLength"] = fieldInfo[2];
+                    newRow["Component"] = fieldComponent;
+                    newRow["DefDomain"] = fieldDefDomain;
+                    newRow["DomainType"] = fieldDomType;
+                    newRow["minValue"] = fieldDomMin;
+                    newRow["maxValue"] = fieldDomMax;
+                    theReturn.Rows.Add(newRow);
+                }
+                return theReturn;
+            }
+            catch (Exception ex)
+            {
+                _lastErrorMsg = ex.Message.ToString();
+                return null;
+            }
+        }
         #endregion
 
         #region Private Methods

@@ -331,7 +331,7 @@ namespace SchemaRegister
                         // Choose the editor control from the field type. Any other type uses a
                         // text box.
                         if (fieldClass.ToLower() == "boolean") { fieldComponent = "toggleButton"; }
-                        if (fieldClass.ToLower() == "datetime") { fieldComponent = "dateTime"; }
+                        if (fieldClass.ToLower() == "date") { fieldComponent = "dateTime"; }
                         // append defaults
                         string fieldDefDomain = "";
                         string fieldDomType = "-1";
