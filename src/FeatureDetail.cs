@@ -141,8 +141,8 @@ namespace SchemaRegister
                 DG5.HeaderText = "Property Component";
                 DG5.Name = "colComponent";
                 DG5.ToolTipText = "Bentley Map Property Component";
-                // Hidden and read-only, so users cannot pick a component from this window.
-                DG5.Visible = false;
+                // Read-only, so users cannot pick a component from this window.
+                DG5.Visible = true;
                 DG5.AutoComplete = true;
                 DG5.ReadOnly = true;
                 DG5.FlatStyle = FlatStyle.Flat;

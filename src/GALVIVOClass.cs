@@ -838,7 +838,7 @@ namespace SchemaRegister
             XElement xProperty;
             try
             {
-                if (DomainType == "-1")
+                if (DomainType != "-1")
                 {
                     xProperty = new XElement("property",
                                                    new XAttribute("name", PropertyName), // REQ
