@@ -141,8 +141,8 @@ namespace SchemaRegister
                 DG5.HeaderText = "Property Component";
                 DG5.Name = "colComponent";
                 DG5.ToolTipText = "Bentley Map Property Component";
-                // Read-only, so users cannot pick a component from this window.
-                DG5.Visible = true;
+                // Hidden and read-only, so users cannot pick a component from this window.
+                DG5.Visible = false;
                 DG5.AutoComplete = true;
                 DG5.ReadOnly = true;
                 DG5.FlatStyle = FlatStyle.Flat;
