@@ -83,7 +83,7 @@ namespace SchemaRegister
         { 
             ArrayList fields = null;
             string localFile;
-            BinaryReader dbfReader;
+            BinaryReader dbfReader = null;
             try
             {
                 localFile = dbfFilePath;
@@ -100,12 +100,15 @@ namespace SchemaRegister
                     
                     ArrayList arList = new ArrayList();
                     // The descriptor array ends at the 0x0D terminator byte, which is checked
-                    // before each 32-byte read. If the terminator is missing, PeekChar eventually
-                    // returns -1 and the loop keeps reading short buffers until marshalling throws
-                    // and the catch returns an empty list.
+                    // before each 32-byte read. If the terminator is missing, the stream ends in a
+                    // short read, which throws, and the catch returns an empty list.
                     while (0xD != dbfReader.PeekChar())
                     {
                         localBuf = dbfReader.ReadBytes(Marshal.SizeOf(typeof(FieldDescriptor)));
+                        if (localBuf.Length < Marshal.SizeOf(typeof(FieldDescriptor)))
+                        {
+                            throw new EndOfStreamException("DBF File " + dbfFilePath + " has no end of its field descriptors.");
+                        }
                         localHandle = GCHandle.Alloc(localBuf, GCHandleType.Pinned);
                         arList.Add((FieldDescriptor)Marshal.PtrToStructure(localHandle.AddrOfPinnedObject(), typeof(FieldDescriptor)));
                         localHandle.Free();
@@ -129,6 +132,7 @@ namespace SchemaRegister
             finally
             {
                 fields = null;
+                if (dbfReader != null) { dbfReader.Close(); }
             }
         }
         
@@ -249,8 +253,8 @@ namespace SchemaRegister
             }
         }
         /// <summary>
-        /// Swaps the extension and keeps the folder, so C:\data\roads.shp gives C:\data\roads.dbf.
-        /// Path.GetDirectoryName returns null for a root path, which gives a bare "\roads.dbf".
+        /// Swaps the extension and keeps the folder, so C:\data\roads.shp gives C:\data\roads.dbf,
+        /// and a bare roads.shp gives roads.dbf in the working folder.
         /// </summary>
         public string getDBFFilePath(string shapefilepath)
         {
@@ -259,7 +263,7 @@ namespace SchemaRegister
             {
                 string folderpath = Path.GetDirectoryName(shapefilepath);
                 string filename = Path.GetFileNameWithoutExtension(shapefilepath);
-                string filepath = folderpath + "\\" + filename + ".dbf";
+                string filepath = Path.Combine(folderpath, filename + ".dbf");
                 return filepath;
             }
             catch (Exception excp)

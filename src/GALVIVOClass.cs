@@ -111,10 +111,16 @@ namespace SchemaRegister
                         }
                         
                         xProperties = BuildProperties(FeatureProperties);
+                        // A properties table that can't be read fails the feature, and its error
+                        // stays in LastErrorMsg.
+                        if (xProperties == null)
+                        {
+                            return false;
+                        }
 
-                        // XElement.Add(null) adds nothing, so a null symbology or properties
-                        // element just leaves that child out. Symbology is added before
-                        // Properties, which fixes their order inside the feature.
+                        // XElement.Add(null) adds nothing, so a null symbology just leaves that
+                        // child out. Symbology is added before Properties, which fixes their
+                        // order inside the feature.
                         xFeature.Add(xSimbologia);
                         xFeature.Add(xProperties);
 

@@ -276,8 +276,11 @@ namespace SchemaRegister
                 DataSet recordSet = executeSQL(sql);
 
                 // If there is not exactly one match (none or duplicates), an empty string is
-                // returned. A failed query makes recordSet null, which throws here and ends in the
-                // catch, returning null.
+                // returned. A failed query returns null, with its error kept in LastErrorMsg.
+                if (recordSet == null)
+                {
+                    return null;
+                }
                 if (recordSet.Tables[0].Rows.Count == 1)
                 {
                     returnVal = recordSet.Tables[0].Rows[0]["FieldName"].ToString();

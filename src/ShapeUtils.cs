@@ -70,8 +70,6 @@ namespace SchemaRegister
         /// <returns></returns>
         private string ShapeFileType(int shapefileType)
         {
-            _LastErrorMsg = string.Empty;
-
             string retValue = string.Empty;
             try
             {
@@ -138,13 +136,14 @@ namespace SchemaRegister
         {
             int retValue = -1;
             _LastErrorMsg = string.Empty;
+            BinaryReader reader = null;
             try
             {
                 // ensure the file exists
                 bool exists = File.Exists(shapefilePath);
                 if (exists)
                 {
-                    BinaryReader reader = new BinaryReader(File.OpenRead(shapefilePath));
+                    reader = new BinaryReader(File.OpenRead(shapefilePath));
                     if (reader != null)
                     {
                         // The shape type is a little-endian int32 at byte 32 of the main file
@@ -163,6 +162,7 @@ namespace SchemaRegister
             catch (Exception ex)
             {
                 _LastErrorMsg = ex.Message.ToString();
+                if (reader != null) { reader.Close(); }
                 return -1;
             }
         }

@@ -69,10 +69,8 @@ namespace SchemaRegister
                     case "object":
                         dataType = "long";
                         break;
-                    // Single is mapped to an integer type, so its fractional part has no place in
-                    // the target type.
                     case "single":
-                        dataType = "integer";
+                        dataType = "double";
                         break;
                     case "int16":
                         dataType = "integer";
@@ -88,6 +86,9 @@ namespace SchemaRegister
                         break;
                     case "int64":
                         dataType = "long";
+                        break;
+                    case "double":
+                        dataType = "double";
                         break;
                     default:
                         dataType = "string";

@@ -50,11 +50,12 @@ namespace SchemaRegister.Tests
 
             var fields = table.Rows.Cast<DataRow>().ToDictionary(r => (string)r["FieldName"],
                 r => string.Join("|", r["ClassID"], r["FieldType"], r["FieldLength"], r["Component"], r["DefDomain"], r["DomainType"], r["minValue"], r["maxValue"]));
-            Assert.Equal(new[] { "OBJECTID", "NAME", "SURFACE", "LANES", "SPEED", "OPENED", "PAVED" }, fields.Keys);
+            Assert.Equal(new[] { "OBJECTID", "NAME", "SURFACE", "LANES", "SPEED", "WIDTH", "OPENED", "PAVED" }, fields.Keys);
             Assert.Equal("1|string|50|textBox||-1||", fields["NAME"]);
             Assert.Equal("1|string|10|comboBox|SurfaceType|2||", fields["SURFACE"]);
             Assert.Equal("1|integer|10|comboBox|LaneCount|2||", fields["LANES"]);
-            Assert.Equal("1|string|15|textBox|SpeedRange|1|0|120", fields["SPEED"]);
+            Assert.Equal("1|double|15|textBox|SpeedRange|1|0|120", fields["SPEED"]);
+            Assert.Equal("1|double|7|textBox||-1||", fields["WIDTH"]);
             Assert.Equal("1|date4|32|dateTime||-1||", fields["OPENED"]);
             Assert.Equal("1|string|32|toggleButton||-1||", fields["PAVED"]);
         }

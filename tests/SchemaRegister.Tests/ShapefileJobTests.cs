@@ -110,6 +110,20 @@ namespace SchemaRegister.Tests
         }
 
         [Fact]
+        public void RegisterFailsForPropertiesThatCannotBeRead()
+        {
+            GALVIVOClass schema = new GALVIVOClass(TestData.WriteSchema(folder), Path.Combine(folder, "out.xml"));
+            DataTable properties = new DataTable();
+            properties.Columns.Add("FieldName");
+            properties.Rows.Add("OWNER");
+
+            Assert.False(schema.AddNewFeature("parcels", "polygon", properties));
+            Assert.NotEmpty(schema.LastErrorMsg);
+            Assert.True(schema.saveProjectSchema());
+            Assert.Empty(XDocument.Load(Path.Combine(folder, "out.xml")).Descendants("feature"));
+        }
+
+        [Fact]
         public void AMissingSchemaFailsRegisterAndSave()
         {
             using (frmMain form = new frmMain())

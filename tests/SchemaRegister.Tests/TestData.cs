@@ -66,7 +66,7 @@ namespace SchemaRegister.Tests
 
         /// <summary>
         /// A geodatabase with a polyline class Roads (NAME, coded SURFACE and LANES, range-domain
-        /// SPEED, OPENED, PAVED, geometry column SHAPE) and a point class Poles.
+        /// SPEED, WIDTH, OPENED, PAVED, geometry column SHAPE) and a point class Poles.
         /// </summary>
         public static string WriteGeodatabase(string folder)
         {
@@ -81,7 +81,7 @@ namespace SchemaRegister.Tests
                     create table GDB_RangeDomains (DomainID INT, MinValue DOUBLE, MaxValue DOUBLE);
                     create table GDB_FieldInfo (ClassID INT, FieldName VARCHAR(255), DefaultDomainName VARCHAR(255), DefaultValueString VARCHAR(255), DefaultValueNumber DOUBLE);
                     create table GDB_GeomColumns (TableName VARCHAR(160), FieldName VARCHAR(255));
-                    create table Roads (OBJECTID INT, SHAPE BLOB, NAME VARCHAR(50), SURFACE VARCHAR(10), LANES INT, SPEED DOUBLE, OPENED DATETIME, PAVED BIT);
+                    create table Roads (OBJECTID INT, SHAPE BLOB, NAME VARCHAR(50), SURFACE VARCHAR(10), LANES INT, SPEED DOUBLE, WIDTH REAL, OPENED DATETIME, PAVED BIT);
                     create table Poles (OBJECTID INT, SHAPE BLOB, HEIGHT DOUBLE)");
                 Execute(db, "insert into GDB_ObjectClasses values (@0, @1)", 1, "Roads");
                 Execute(db, "insert into GDB_ObjectClasses values (@0, @1)", 2, "Poles");
