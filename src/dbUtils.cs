@@ -191,10 +191,10 @@ namespace SchemaRegister
             {
                 switch (dType)
                 {
-                    case (int)MGDBDataType.ADGUID:
+                    case (int)MGDBDataType.ADBIGINT:
                         retvalue = "long";
                         break;
-                    case (int)MGDBDataType.ADUNSIGNEDTINYINT:
+                    case (int)MGDBDataType.ADBINARY:
                         retvalue = "byte";
                         break;
                     case (int)MGDBDataType.ADBOOLEAN:
@@ -214,7 +214,7 @@ namespace SchemaRegister
                         break;
                     case (int)MGDBDataType.ADDBDATE:
                         retvalue = "datetime";
-                        // Binary and user-defined types are all given "byte", which
+                        // Binary and tiny-integer types are all given "byte", which
                         // getBentleyMapType then turns into "string".
                         break;
                     case (int)MGDBDataType.ADDBTIME:
@@ -240,7 +240,7 @@ namespace SchemaRegister
                     case (int)MGDBDataType.ADFILETIME:
                         retvalue = "datetime";
                         break;
-                    case (int)MGDBDataType.ADGUID1:
+                    case (int)MGDBDataType.ADGUID:
                         retvalue = "guid";
                         break;
                     case (int)MGDBDataType.ADIDISPATCH:
@@ -264,7 +264,7 @@ namespace SchemaRegister
                     case (int)MGDBDataType.ADNUMERIC:
                         retvalue = "decimal";
                         break;
-                    case (int)MGDBDataType.ADNULL:
+                    case (int)MGDBDataType.ADPROPVARIANT:
                         retvalue = "object";
                         break;
                     case (int)MGDBDataType.ADSINGLE:
@@ -285,7 +285,7 @@ namespace SchemaRegister
                     case (int)MGDBDataType.ADUNSIGNEDSMALLINT:
                         retvalue = "uint16";
                         break;
-                    case (int)MGDBDataType.ADUSERDEFINED:
+                    case (int)MGDBDataType.ADUNSIGNEDTINYINT:
                         retvalue = "byte";
                         break;
                     case (int)MGDBDataType.ADVARBINARY:
