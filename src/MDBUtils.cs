@@ -667,115 +667,115 @@ namespace SchemaRegister
             {
                 switch (dType)
                 {
-                    case 20:
+                    case (int)MGDBDataType.ADBIGINT:
                         retValue = "long";
                         break;
-                    case 128:
+                    case (int)MGDBDataType.ADBINARY:
                         retValue = "byte";
                         break;
-                    case 11:
+                    case (int)MGDBDataType.ADBOOLEAN:
                         retValue = "boolean";
                         break;
-                    case 8:
+                    case (int)MGDBDataType.ADBSTR:
                         retValue = "string";
                         break;
-                    case 129:
+                    case (int)MGDBDataType.ADCHAR:
                         retValue = "string";
                         break;
-                    case 6:
+                    case (int)MGDBDataType.ADCURRENCY:
                         retValue = "decimal";
                         break;
-                    case 7:
+                    case (int)MGDBDataType.ADDATE:
                         retValue = "datetime";
                         break;
-                    case 133:
+                    case (int)MGDBDataType.ADDBDATE:
                         retValue = "datetime";
                         break;
-                    case 134:
+                    case (int)MGDBDataType.ADDBTIME:
                         retValue = "timespan";
                         break;
-                    case 135:
+                    case (int)MGDBDataType.ADDBTIMESTAMP:
                         retValue = "datetime";
                         break;
-                    case 14:
+                    case (int)MGDBDataType.ADDECIMAL:
                         retValue = "decimal";
                         break;
-                    case 5:
+                    case (int)MGDBDataType.ADDOUBLE:
                         retValue = "double";
                         break;
-                    case 0:
+                    case (int)MGDBDataType.ADEMPTY:
                         retValue = string.Empty;
                         break;
-                    case 10:
+                    case (int)MGDBDataType.ADERROR:
                         retValue = string.Empty;
                         break;
-                    case 64:
+                    case (int)MGDBDataType.ADFILETIME:
                         retValue = "datetime";
                         break;
-                    case 72:
+                    case (int)MGDBDataType.ADGUID:
                         retValue = "guid";
                         break;
-                    case 9:
+                    case (int)MGDBDataType.ADIDISPATCH:
                         retValue = "object";
                         break;
-                    case 3:
+                    case (int)MGDBDataType.ADINTEGER:
                         retValue = "int32";
                         break;
-                    case 13:
+                    case (int)MGDBDataType.ADIUNKNOWN:
                         retValue = "object";
                         break;
-                    case 205:
+                    case (int)MGDBDataType.ADLONGVARBINARY:
                         retValue = "byte";
                         break;
-                    case 201:
+                    case (int)MGDBDataType.ADLONGVARCHAR:
                         retValue = "string";
                         break;
-                    case 203:
+                    case (int)MGDBDataType.ADLONGVARWCHAR:
                         retValue = "string";
                         break;
-                    case 131:
+                    case (int)MGDBDataType.ADNUMERIC:
                         retValue = "decimal";
                         break;
-                    case 138:
+                    case (int)MGDBDataType.ADPROPVARIANT:
                         retValue = "object";
                         break;
-                    case 4:
+                    case (int)MGDBDataType.ADSINGLE:
                         retValue = "single";
                         break;
-                    case 2:
+                    case (int)MGDBDataType.ADSMALLINT:
                         retValue = "int16";
                         break;
-                    case 16:
+                    case (int)MGDBDataType.ADTINYINT:
                         retValue = "byte";
                         break;
-                    case 21:
+                    case (int)MGDBDataType.ADUNSIGNEDBIGINT:
                         retValue = "uint64";
                         break;
-                    case 19:
+                    case (int)MGDBDataType.ADUNSIGNEDINT:
                         retValue = "uint32";
                         break;
-                    case 18:
+                    case (int)MGDBDataType.ADUNSIGNEDSMALLINT:
                         retValue = "uint16";
                         break;
-                    case 17:
+                    case (int)MGDBDataType.ADUNSIGNEDTINYINT:
                         retValue = "byte";
                         break;
-                    case 204:
+                    case (int)MGDBDataType.ADVARBINARY:
                         retValue = "byte";
                         break;
-                    case 200:
+                    case (int)MGDBDataType.ADVARCHAR:
                         retValue = "string";
                         break;
-                    case 12:
+                    case (int)MGDBDataType.ADVARIANT:
                         retValue = "object";
                         break;
-                    case 139:
+                    case (int)MGDBDataType.ADVARNUMERIC:
                         retValue = "decimal";
                         break;
-                    case 202:
+                    case (int)MGDBDataType.ADVARWCHAR:
                         retValue = "string";
                         break;
-                    case 130:
+                    case (int)MGDBDataType.ADWCHAR:
                         retValue = "string";
                         break;
                     default:
