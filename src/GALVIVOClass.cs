@@ -100,10 +100,10 @@ namespace SchemaRegister
                         // Only the three recognised geometry types get a symbology. Any other type
                         // string gives an empty result, and the feature is added without a
                         // Symbology element.
-                        string SybologyType = getSymbologyType(FeatureType);
-                        if (SybologyType != string.Empty)
+                        string SymbologyType = getSymbologyType(FeatureType);
+                        if (SymbologyType != string.Empty)
                         {
-                            xSimbologia = BuildSymbology(SybologyType, FeatureName);
+                            xSimbologia = BuildSymbology(SymbologyType, FeatureName);
                         }
                         else
                         {
@@ -358,11 +358,11 @@ namespace SchemaRegister
                 {
                     // Todos los codigos son entregados en una sola fila separados por el carácter nulo, solo necesitamos tomar 
                     // los códigos por separados
-                    string login;
+                    string codigo;
                     string nombre;
                     int valor;
                     char[] aux1;
-                    login = string.Empty;
+                    codigo = string.Empty;
                     valor = -1;
                     // For field types 0 and 1 the code is stored as one raw character, and its
                     // character code becomes the written value. Every other field type keeps the
@@ -374,14 +374,14 @@ namespace SchemaRegister
                         case 1:
                             aux1 = codigos[i].ToString().ToCharArray();
                             valor = convertFromCharToInt(aux1);
-                            login = valor.ToString();
+                            codigo = valor.ToString();
                             break;
                         default:
-                            login = codigos[i].ToString();
+                            codigo = codigos[i].ToString();
                             break;
                     }
                     nombre = codigos[i + 1].ToString();
-                    coded.Add(login + ";" + nombre);
+                    coded.Add(codigo + ";" + nombre);
                 }
                 return coded;
             }
@@ -1174,10 +1174,10 @@ namespace SchemaRegister
             _lastErrorMsg = string.Empty;
             try
             {
-                IEnumerable<XElement> Domains = from el in _Project.Descendants("feature")
+                IEnumerable<XElement> Features = from el in _Project.Descendants("feature")
                                   select el;
                 bool retVal = false;
-                foreach (var item in Domains)
+                foreach (var item in Features)
                 {
                     if (item.Attribute("name").Value.ToString() == FeatureName)
                     {

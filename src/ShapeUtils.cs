@@ -335,7 +335,7 @@ namespace SchemaRegister
                         // append defaults
                         string fieldDefDomain = "";
                         string fieldDomType = "-1";
-                        string fielDomMin = "";
+                        string fieldDomMin = "";
                         string fieldDomMax = "";
 
                         // create new row
@@ -349,7 +349,7 @@ namespace SchemaRegister
                         newRow["Component"] = fieldComponent;
                         newRow["DefDomain"] = fieldDefDomain;
                         newRow["DomainType"] = fieldDomType;
-                        newRow["minValue"] = fielDomMin;
+                        newRow["minValue"] = fieldDomMin;
                         newRow["maxValue"] = fieldDomMax;
 
                         // add new row

@@ -63,7 +63,7 @@ namespace SchemaRegister
                         dataType = "double";
                         break;
                     case "datetime":
-                        dataType = "date4"; ;
+                        dataType = "date4";
                         break;
                     // Object is mapped to "long", not to "string" as the default would give.
                     case "object":
