@@ -29,7 +29,7 @@ namespace SchemaRegister
             get { return _lastErrorMsg; }
         }
 
-        #region Jobs
+        #region Operations
 
         /// <summary>
         /// Loads the existing schema; the output path is where saveSchema writes it.

@@ -12,7 +12,7 @@ using Xunit;
 namespace SchemaRegister.Tests
 {
     /// <summary>
-    /// Writes the files the jobs read: shapefiles, a project schema and a geodatabase.
+    /// Writes the files the tests read: shapefiles, a project schema and a geodatabase.
     /// </summary>
     static class TestData
     {

@@ -8,12 +8,12 @@ using Xunit;
 
 namespace SchemaRegister.Tests
 {
-    public class GeodatabaseJobTests
+    public class GeodatabaseTests
     {
         readonly string folder = TestData.NewFolder();
         readonly string mdb;
 
-        public GeodatabaseJobTests()
+        public GeodatabaseTests()
         {
             mdb = TestData.WriteGeodatabase(folder);
         }

@@ -7,11 +7,11 @@ using Xunit;
 
 namespace SchemaRegister.Tests
 {
-    public class ShapefileJobTests
+    public class ShapefileTests
     {
         readonly string folder = TestData.NewFolder();
 
-        public ShapefileJobTests()
+        public ShapefileTests()
         {
             TestData.WriteShapefile(folder, "roads", 3, "NAME:C:20", "BUILT:D:8", "LANES:N:4");
             TestData.WriteShapefile(folder, "poles", 1, "LIT:L:1");
