@@ -87,20 +87,20 @@ namespace System.Data.OleDb
                         // A declared type such as VARCHAR(50) gives its name and its length.
                         Match declared = Regex.Match(reader.GetString(1).ToUpperInvariant(), @"^\s*(\w+)\s*(?:\(\s*(\d+))?");
                         string typeName = declared.Groups[1].Value;
-                        int dataType = 130;
+                        int dataType = (int)OleDbType.WChar;
                         object precision = DBNull.Value;
                         switch (typeName)
                         {
-                            case "INT": case "INTEGER": case "LONG": dataType = 3; precision = 10; break;
-                            case "SMALLINT": dataType = 2; precision = 5; break;
-                            case "REAL": case "SINGLE": dataType = 4; precision = 7; break;
-                            case "DOUBLE": case "FLOAT": dataType = 5; precision = 15; break;
-                            case "DATETIME": case "DATE": dataType = 7; break;
-                            case "BIT": dataType = 11; break;
-                            case "BLOB": dataType = 128; break;
+                            case "INT": case "INTEGER": case "LONG": dataType = (int)OleDbType.Integer; precision = 10; break;
+                            case "SMALLINT": dataType = (int)OleDbType.SmallInt; precision = 5; break;
+                            case "REAL": case "SINGLE": dataType = (int)OleDbType.Single; precision = 7; break;
+                            case "DOUBLE": case "FLOAT": dataType = (int)OleDbType.Double; precision = 15; break;
+                            case "DATETIME": case "DATE": dataType = (int)OleDbType.Date; break;
+                            case "BIT": dataType = (int)OleDbType.Boolean; break;
+                            case "BLOB": dataType = (int)OleDbType.Binary; break;
                         }
                         object length = DBNull.Value;
-                        if (dataType == 130 && declared.Groups[2].Success)
+                        if (dataType == (int)OleDbType.WChar && declared.Groups[2].Success)
                         {
                             length = long.Parse(declared.Groups[2].Value);
                         }
