@@ -82,14 +82,12 @@ namespace SchemaRegister
         private ArrayList getDBFFields(string dbfFilePath)
         { 
             ArrayList fields = null;
-            string localFile;
             BinaryReader dbfReader = null;
             try
             {
-                localFile = dbfFilePath;
                 if (File.Exists(dbfFilePath))
                 {
-                    dbfReader = new BinaryReader(File.OpenRead(localFile));
+                    dbfReader = new BinaryReader(File.OpenRead(dbfFilePath));
                     byte[] localBuf = dbfReader.ReadBytes(Marshal.SizeOf(typeof(DBFHeader)));
 
                     // The buffer is pinned so its address stays fixed while PtrToStructure copies

@@ -332,7 +332,6 @@ namespace SchemaRegister
         {
             // Builds one "name;type;length" entry per column, for example "NAME;string;50" or
             // "OBJECTID;int32;10".
-            ArrayList theReturn;
             DataTable descTable = null;
             ArrayList fieldInfo = null;
             try
@@ -365,14 +364,12 @@ namespace SchemaRegister
                     }
                 }
 
-                theReturn = fieldInfo;
-                return theReturn;
+                return fieldInfo;
             }
             catch (Exception ex)
             {
                 _lastErrorMsg = ex.Message.ToString();
-                theReturn = null;
-                return theReturn;
+                return null;
             }
             finally
             {
@@ -788,8 +785,7 @@ namespace SchemaRegister
             catch (Exception ex)
             {
                 _lastErrorMsg = ex.Message.ToString();
-                retValue = null;
-                return retValue;
+                return null;
             }
         }
         #endregion
